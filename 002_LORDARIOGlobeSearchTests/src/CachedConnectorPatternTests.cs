@@ -32,6 +32,38 @@ namespace LORDARIO.Globe.Search.Tests
 			Assert.AreEqual(entities.Count(), 10);
 		}
 
+		[TestMethod]
+		public void ReadItemNotInCacheTest()
+		{
+			var entity = GetServiceInstance().ReadItem(42);
+
+			Assert.AreEqual(42, entity.Identifier);
+			Assert.AreEqual("Fake entity to stub database call.", entity.TestValue);
+		}
+
+		[TestMethod]
+		public void FailedPopulateCacheTest()
+		{
+			int calls = 0;
+			var populate = GetPopulateCacheDelegate();
+			var service = new CachedConnectorService<TestBDCEntity, int>(new CachedConnectorParameters<TestBDCEntity, int>()
+			{
+				DatabaseCall = GetDatabaseDelegate(),
+				PopulateCache = entities =>
+				{
+					if (calls++ < 2)
+					{
+						throw new InvalidOperationException("The database is down.");
+					}
+					populate(entities);
+				}
+			});
+
+			Assert.AreEqual(0, service.ReadList().Count());
+			Assert.IsNull(service.ReadItem(4));
+			Assert.AreEqual(10, service.ReadList().Count());
+		}
+
 		private CachedConnectorService<TestBDCEntity, int> GetServiceInstance()
 		{
 			var serviceParams = new CachedConnectorParameters<TestBDCEntity, int>()

@@ -1,5 +1,6 @@
 using Microsoft.SharePoint.Administration;
 using LORDARIO.Globe.DataAccess;
+using DataEntities = LORDARIO.Globe.DataAccess.DataEntities;
 
 namespace LORDARIO.Globe.Search.Analytics
 {
