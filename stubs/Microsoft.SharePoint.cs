@@ -1,5 +1,5 @@
 // Stand-in for SharePoint Server 2010 (Microsoft.SharePoint), written from this project's calls:
-// the request context, its web, user and site, and the service context.
+// the request context, its web, user and site, the service context and the feature receiver.
 using System;
 using System.Collections.Generic;
 using Microsoft.Office.Server.UserProfiles;
@@ -55,6 +55,24 @@ namespace Microsoft.SharePoint
         public static SPServiceContext Current
         {
             get { return current; }
+        }
+    }
+
+    public class SPFeatureReceiverProperties
+    {
+    }
+
+    /// <summary>
+    /// Called by the farm when a feature is activated or deactivated.
+    /// </summary>
+    public abstract class SPFeatureReceiver
+    {
+        public virtual void FeatureActivated(SPFeatureReceiverProperties properties)
+        {
+        }
+
+        public virtual void FeatureDeactivating(SPFeatureReceiverProperties properties)
+        {
         }
     }
 }
