@@ -30,7 +30,7 @@ namespace Microsoft.Office.Server.UserProfiles
         public UserProfile GetUserProfile(string accountName)
         {
             UserProfile profile;
-            if (accountName == null || !context.UserProfiles.TryGetValue(accountName, out profile))
+            if (!context.UserProfiles.TryGetValue(accountName, out profile))
             {
                 throw new UserNotFoundException("No user profile for " + accountName);
             }
