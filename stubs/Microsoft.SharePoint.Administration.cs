@@ -257,7 +257,8 @@ namespace Microsoft.SharePoint.Administration
                 return false;
             }
 
-            entry.User = SPContext.Current.Web.CurrentUser.LoginName;
+            SPUser user = SPContext.Current.Web.CurrentUser;
+            entry.User = user == null ? null : user.LoginName; // an anonymous visitor has no login
             entry.Timestamp = DateTime.UtcNow;
             var info = new SPKeyValuePairSerializationInfo();
             info.AddValue("User", entry.User);

@@ -30,11 +30,14 @@ namespace LORDARIO.Globe.Search.Tests
 			AnalyticsManager.UpdateAnalytics("queen", "http://globe/search", "catalogue", "GET");
 			user.RegionalSettings = null;
 			AnalyticsManager.UpdateAnalytics("adele", "http://globe/search", "artists", "POST");
+			SPContext.Current.Web.CurrentUser = null;
+			AnalyticsManager.UpdateAnalytics("abba", "http://globe/search", "artists", "GET");
 
 			var rows = SearchUsageRows();
-			Assert.AreEqual(2, rows.Count);
+			Assert.AreEqual(3, rows.Count);
 			CollectionAssert.AreEqual(new object[] { "queen", "http://globe/search", "catalogue", SiteId, "GET", "US" }, rows[0].ItemArray);
 			Assert.AreEqual("Unknown", rows[1][SearchUsageConstants.LocationColumnName]);
+			Assert.AreEqual("Unknown", rows[2][SearchUsageConstants.LocationColumnName]);
 		}
 
 		[TestMethod]

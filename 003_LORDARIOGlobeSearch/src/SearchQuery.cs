@@ -65,14 +65,14 @@ namespace LORDARIO.Globe.Search
 
         /// <summary>
         /// The SearchServiceAppName app setting decides the search service application to query;
-        /// the built-in name is returned only when AppSettings is null.
+        /// the built-in name is returned when the setting is absent.
         /// </summary>
         protected string GetSearchServiceName()
         {
             string searchServiceName = "Search Service Application";
             if (WebConfigurationManager.AppSettings != null)
             {
-                searchServiceName = WebConfigurationManager.AppSettings["SearchServiceAppName"];
+                searchServiceName = WebConfigurationManager.AppSettings["SearchServiceAppName"] ?? searchServiceName;
             }
 
             return searchServiceName;

@@ -15,10 +15,11 @@ namespace LORDARIO.Globe.Search.Analytics
             SPUsageManager logcurrent = SPUsageManager.Local;
             if (logcurrent != null)
             {
-                // Stays "Unknown" unless the current user has regional settings.
+                // Stays "Unknown" unless there is a current user with regional settings (an
+                // anonymous visitor has none).
                 string countryId = "Unknown";
                 // Needs a current SPContext; outside a request context this line throws.
-                if (SPContext.Current.Web.CurrentUser.RegionalSettings != null)
+                if (SPContext.Current.Web.CurrentUser != null && SPContext.Current.Web.CurrentUser.RegionalSettings != null)
                 {
                     countryId = SPUserHelper.GetUserCountry();
                 }
