@@ -39,7 +39,7 @@ namespace LORDARIO.Globe.Search.Tests
 
 		public void LogToOperations(string message)
 		{
-			Assert.Fail("The copy in 003 logs every message with its severity.");
+			Assert.Fail("The copy in LORDARIO.Globe.Search logs every message with its severity.");
 		}
 
 		public void LogToOperations(string message, EventSeverity severity)
