@@ -26,7 +26,6 @@ namespace LORDARIO.Globe.Search.Tests
 		public void ReadListTest()
 		{		
 			var entities = GetServiceInstance().ReadList();
-			var entity = GetTestEntity(5);
 
 			//Fake includes 10 entities.
 			Assert.AreEqual(entities.Count(), 10);

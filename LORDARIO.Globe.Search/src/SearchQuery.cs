@@ -50,17 +50,14 @@ namespace LORDARIO.Globe.Search
         /// <returns></returns>
         protected ResultType GetResultType(string resultType)
         {
-            var type = ResultType.RelevantResults;
             // Enum.Parse is case-sensitive here; a name that is not a ResultType member throws
             // ArgumentException, and null throws ArgumentNullException.
-            type = (ResultType) Enum.Parse(typeof (ResultType), resultType);
-            return type;
+            return (ResultType) Enum.Parse(typeof (ResultType), resultType);
         }
 
         protected bool HasDuplicatedTitle(DataRow row)
         {
-            bool hasDuplicate = false;
-            return hasDuplicate;
+            return false;
         }
 
         /// <summary>

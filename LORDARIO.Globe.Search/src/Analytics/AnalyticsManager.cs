@@ -35,7 +35,7 @@ namespace LORDARIO.Globe.Search.Analytics
                 };
 
                 // The result is not checked, so a failed write is silent.
-                bool result = logcurrent.LogUsage(searchUsageEntry);
+                logcurrent.LogUsage(searchUsageEntry);
             }
         }
 
@@ -68,7 +68,7 @@ namespace LORDARIO.Globe.Search.Analytics
                     SiteId = SPContext.Current.Web.Site.ID
                 };
 
-                bool result = logcurrent.LogUsage(mediaDataUsageEntry);
+                logcurrent.LogUsage(mediaDataUsageEntry);
             }
         }
     }

@@ -50,7 +50,7 @@ namespace LORDARIO.Globe.Search.Patterns
                     value = GetFromDatabase(identifier, parameters.DatabaseCall);
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
                 LogToOperations("Exception occured reading BDC Item: " + typeof(T).ToString() + ", Identifier=" + identifier, EventSeverity.Error);
             }
@@ -77,7 +77,7 @@ namespace LORDARIO.Globe.Search.Patterns
                             cache = list;
                         }
                     }
-                    catch (Exception exception)
+                    catch (Exception)
                     {
                         // After a failed load cache stays null, so the next call tries again.
                         LogToOperations("Exception occured getting list of " + typeof(T).ToString(), EventSeverity.Error);
